@@ -155,14 +155,14 @@ namespace KNmAutolBD {
 		/// array, or the cast fails and is reported through the generic catch.
 		/// </summary>
 		public object AS_DataRequest(string ProviderName, object Data) {
-			object[] pars;
-			if (!(Data is System.DBNull)) {
-				pars = (object[])Data;
-			} else {
-				pars = new object[1];
-				pars[0] = "";
-			}
+			object[] pars = null;
 			try {
+				if (!(Data is System.DBNull)) {
+					pars = (object[])Data;
+				} else {
+					pars = new object[1];
+					pars[0] = "";
+				}
 				return com.AS_DataRequest(ProviderName, pars);
 			} catch (System.ServiceModel.FaultException ex) {
 				throw new System.Runtime.InteropServices.COMException(ex.Message);
@@ -273,11 +273,11 @@ namespace KNmAutolBD {
         public int Generic(object pDataIN, out object pDataOUT)
         {
             object[] pars;
-            // DBNull input is sent as a single empty string; any other input must be an object
-            // array.
-            if (pDataIN is System.DBNull) { pars = new object[1]; pars[0] = ""; } else pars = (object[])pDataIN;
             try
             {
+                // DBNull input is sent as a single empty string; any other input must be an object
+                // array.
+                if (pDataIN is System.DBNull) { pars = new object[1]; pars[0] = ""; } else pars = (object[])pDataIN;
                 object[] _pDataOUT;
                 int zInt = com.Generic(pars, out _pDataOUT);
                 pDataOUT = _pDataOUT;
