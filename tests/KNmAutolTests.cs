@@ -144,7 +144,6 @@ namespace KNmAutolBD.Tests {
 			object dataOut; string error;
 			Assert.Equal(0, server.ProgramLogin(new object[] { "ana", "secreto" }, out dataOut, out error));
 			Assert.NotEmpty(error);
-			host = AppServer.StandInServer.Open(Port);
 		}
 
 		[Fact]

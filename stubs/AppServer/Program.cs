@@ -27,8 +27,7 @@ namespace AppServer {
 
 		static void Main(string[] args) {
 			int port = args.Length > 0 ? int.Parse(args[0]) : 8808;
-			Open(port);
-			Console.WriteLine("Stand-in app server listening on net.tcp://localhost:" + port + "/KNmAutolWCF");
+			Console.WriteLine("Stand-in app server listening on " + Open(port).Description.Endpoints[0].Address);
 			Thread.Sleep(Timeout.Infinite);
 		}
 
@@ -45,7 +44,11 @@ namespace AppServer {
 		void Receive(string operation, string required, params object[] values) {
 			Console.WriteLine(operation + "(" + string.Join(", ", values.Select(Show)) + ")");
 			if (!logged) throw new FaultException("Sesión no iniciada: " + operation + " requiere ProgramLogin");
-			if (required != null && string.IsNullOrEmpty(Convert.ToString(values[0]))) throw new FaultException(operation + ": " + required + " vacío");
+			if (required != null && Empty(values[0])) throw new FaultException(operation + ": " + required + " vacío");
+		}
+
+		static bool Empty(object value) {
+			return string.IsNullOrEmpty(Convert.ToString(value));
 		}
 
 		static object First(object[] data) {
@@ -56,8 +59,8 @@ namespace AppServer {
 			Console.WriteLine("ProgramLogin(" + Show(pDataIN) + ")");
 			pDataOUT = null;
 			pStError = "";
-			if (string.IsNullOrEmpty(Convert.ToString(First(pDataIN)))) pStError = "Usuario vacío";
-			else if (pDataIN.Length < 2 || string.IsNullOrEmpty(Convert.ToString(pDataIN[1]))) pStError = "Contraseña vacía";
+			if (Empty(First(pDataIN))) pStError = "Usuario vacío";
+			else if (pDataIN.Length < 2 || Empty(pDataIN[1])) pStError = "Contraseña vacía";
 			if (pStError != "") return 1;
 			logged = true;
 			pDataOUT = new object[] { pDataIN[0] };
@@ -119,7 +122,7 @@ namespace AppServer {
 		public void BuscarPathProgramaArreglo(object[] pArrPrograma, string pStParams, string pStTipUsua, string pStCodUsua, out object[] pDataOUT) {
 			Receive("BuscarPathProgramaArreglo", null, pArrPrograma, pStParams, pStTipUsua, pStCodUsua);
 			foreach (object code in pArrPrograma)
-				if (string.IsNullOrEmpty(Convert.ToString(code))) throw new FaultException("BuscarPathProgramaArreglo: código de programa vacío");
+				if (Empty(code)) throw new FaultException("BuscarPathProgramaArreglo: código de programa vacío");
 			pDataOUT = pArrPrograma.Select(code => (object)("/programas/" + code + ".exe")).ToArray();
 		}
 
