@@ -44,11 +44,12 @@ namespace KNmAutolBD {
 		/// Rebuilds the channel from the stored endpoint values and replays the last login. The
 		/// order matters: because the contract requires a session, the login must run on the new
 		/// channel before any retried call. A result of 1 is reported as a COMException carrying
-		/// the server's error text.
+		/// the server's error text, and a login that failed on the transport (out data 0) as one
+		/// carrying the transport's error text.
 		/// </summary>
 		private void InicializaServer() {
 			Set_Appserver(g_valueA, g_valueB);
-			if (this.ProgramLogin(this.g_data_in, out this.g_data_out, out this.g_Txterror) == 1) {
+			if (this.ProgramLogin(this.g_data_in, out this.g_data_out, out this.g_Txterror) == 1 || this.g_data_out is int) {
 				throw new System.Runtime.InteropServices.COMException(this.g_Txterror);
 			}
 		}
@@ -56,12 +57,14 @@ namespace KNmAutolBD {
 		#region IKNmAutol Members
 		/// <summary>
 		/// Both values are kept so a reconnect can rebuild an identical channel; calling this again
-		/// replaces the channel without closing the previous one.
+		/// aborts the previous channel, often faulted by then, once the new one is made.
 		/// </summary>
 		public void Set_Appserver(string valueA, string valueB) {
 			this.g_valueA = valueA;
 			this.g_valueB = valueB;
+			IKNmAutolWCF zOld = this.com;
 			this.com = new ServiceWrapper<IKNmAutolWCF>(valueA, valueB).Channel;
+			if (zOld != null) ((IClientChannel)zOld).Abort();
 		}
 		#endregion
 
@@ -240,8 +243,8 @@ namespace KNmAutolBD {
 
 		/// <summary>
 		/// Stores the input before the call, so a later reconnect replays exactly this login. A
-		/// transport failure returns 0 with the error text rather than throwing, so
-		/// InicializaServer does not treat it as a failed login (1).
+		/// transport failure returns 0 with the error text and 0 as out data rather than throwing;
+		/// InicializaServer tells it from a refused login (1) and from a login by that out data.
 		/// </summary>
 		public int ProgramLogin(object p_data_in, out object p_data_out, out string p_txtError) {
 			try {

@@ -129,12 +129,21 @@ namespace KNmAutolBD.Tests {
 		}
 
 		[Fact]
-		public void AReconnectWhoseLoginIsRefusedThrowsTheServersErrorText() {
+		public void AReconnectWhoseLoginIsRefusedOrNotDeliveredThrowsACOMException() {
 			object dataOut; string error;
 			Assert.Equal(1, Login("ana", "", out dataOut, out error));
 			RestartServer();
 			int recsOut;
 			Assert.Equal("Contraseña vacía", Assert.Throws<COMException>(() => GetRecords(DBNull.Value, out recsOut)).Message);
+			Login();
+			host.Close();
+			// A server that drops every connection: the channel is made, but the replayed login fails.
+			var listener = new System.Net.Sockets.TcpListener(System.Net.IPAddress.Loopback, Port);
+			listener.Start();
+			new System.Threading.Thread(() => { try { while (true) listener.AcceptTcpClient().Close(); } catch (Exception) { } }).Start();
+			Exception failure = Record.Exception(() => GetRecords(DBNull.Value, out recsOut));
+			listener.Stop();
+			Assert.IsType<COMException>(failure);
 		}
 
 		[Fact]
