@@ -1,6 +1,3 @@
-#pragma warning disable 1591
-#pragma warning restore 1591
-
 namespace KNmAutolBD {
 	using System;
 	using System.Runtime.InteropServices;
