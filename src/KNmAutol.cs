@@ -341,8 +341,7 @@ namespace KNmAutolBD {
             try
             {
                 object[] pars = (object[])pDataIN;
-                int zInt = com.GenerarRMT(pars);
-                return zInt;
+                return com.GenerarRMT(pars);
             }
             catch (FaultException ex) { throw new COMException(ex.Message); }
             catch (CommunicationException ex) { throw new COMException(ex.GetType().FullName + "  " + Message); }
