@@ -241,7 +241,7 @@ namespace KNmAutolBD {
 		/// <summary>
 		/// Stores the input before the call, so a later reconnect replays exactly this login. A
 		/// transport failure returns 0 with the error text and 0 as out data rather than throwing;
-		/// InicializaServer tells it from a refused login (1) and from a login by that out data.
+		/// InicializaServer tells it from a good login by that out data.
 		/// </summary>
 		public int ProgramLogin(object p_data_in, out object p_data_out, out string p_txtError) {
 			try {
